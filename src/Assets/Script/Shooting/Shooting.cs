@@ -73,7 +73,7 @@ public class Shooting : MonoBehaviour
         if (Physics.Raycast(fpsCam.transform.position, fpsCam.transform.forward, out hit, gun.range, hitMask))
         {
             #region Damage Enemy
-            Enemy target = hit.transform.GetComponent<Enemy>();
+            Target target = hit.transform.GetComponent<Target>();
 
             if (target != null && target.health > 0)
             {

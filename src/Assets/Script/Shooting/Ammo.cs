@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Ammo : MonoBehaviour
+{
+    public string CaliberName;
+}

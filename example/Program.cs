@@ -18,7 +18,7 @@ static class Program
                 {
                     case "e": keys.TakeWeapon.Press(); break;
                     case "r": keys.Reload.Press(); break;
-                    case "fire": keys.Shoot.Hold(1); Scene.Run(Arg()); keys.Shoot.Hold(0); break;
+                    case "fire": var s = Arg(); keys.Shoot.Hold(1); Scene.Run(s); keys.Shoot.Hold(0); break;
                     case "aim": keys.Aim.Hold((aiming = !aiming) ? 1 : 0); break;
                     case "esc": InputManager.instance.UIcontrols.Main.Esc.Press(); break;
                     case "turn": Scene.Turn(Arg()); break;
@@ -26,7 +26,7 @@ static class Program
                     default: throw new FormatException();
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (e is FormatException or IndexOutOfRangeException)
             {
                 Console.WriteLine("commands: e | r | fire S | aim | esc | turn DEG | wait S");
                 continue;

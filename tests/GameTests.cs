@@ -153,7 +153,16 @@ public class GameTests
     public void LossStopsGame()
     {
         UI.Loss();
+        for (int i = 0; i < 2; i++) InputManager.instance.UIcontrols.Main.Esc.Press();
         Assert.Equal((true, 0f, false), (UI.lossPanel.activeSelf, Time.timeScale, Keys.Shoot.enabled));
+    }
+
+    [Fact]
+    public void StartReadsCommands()
+    {
+        Console.SetIn(new StringReader("e\nfire\nwait 1\n"));
+        typeof(Scene).Assembly.EntryPoint.Invoke(null, null);
+        Assert.Equal(30, Rifle.currentPatrons);
     }
 
     [Fact]

@@ -67,6 +67,9 @@ public class UIManager : MonoBehaviour
 
     public void Pause()
     {
+        if (lossPanel.activeSelf)
+            return;
+
         pausePanel.SetActive(!pausePanel.activeSelf);
 
         if (pausePanel.activeSelf)

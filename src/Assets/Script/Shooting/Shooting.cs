@@ -32,7 +32,7 @@ public class Shooting : MonoBehaviour
 
     public int currentPatrons, maxPatrons;
 
-    Coroutine isReloadCorutine;
+    Coroutine reloadCoroutine;
 
     private void Start()
     {
@@ -51,7 +51,7 @@ public class Shooting : MonoBehaviour
     private void Update()
     {
 
-        if (isReloadCorutine != null) return;
+        if (reloadCoroutine != null) return;
 
         if (gun)
             weaponPos.GetComponent<Animator>().SetFloat("Aim", InputManager.instance.controls.Main.Aim.ReadValue<float>());
@@ -133,13 +133,13 @@ public class Shooting : MonoBehaviour
         if (gun.currentPatrons == calibres[System.Array.IndexOf(calibresName, gun.Caliber), 0])
             return;
 
-        if (isReloadCorutine != null)
+        if (reloadCoroutine != null)
             return;
 
-        isReloadCorutine = StartCoroutine(ReloadCorutine());
+        reloadCoroutine = StartCoroutine(ReloadCoroutine());
     }
 
-    IEnumerator ReloadCorutine()
+    IEnumerator ReloadCoroutine()
     {
         gun.animator.SetTrigger("Reload");
 
@@ -199,7 +199,7 @@ public class Shooting : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
 
-        isReloadCorutine = null;
+        reloadCoroutine = null;
     }
 
     void Use()
@@ -230,10 +230,10 @@ public class Shooting : MonoBehaviour
             {
                 #region Остановка корутины закрузки
 
-                if (isReloadCorutine != null)
+                if (reloadCoroutine != null)
                 {
-                    StopCoroutine(isReloadCorutine);
-                    isReloadCorutine = null;
+                    StopCoroutine(reloadCoroutine);
+                    reloadCoroutine = null;
                 }
 
                 #endregion

@@ -265,7 +265,6 @@ public class Shooting : MonoBehaviour
 
 
 
-                gun = null;
                 gun = hit.transform.GetComponent<Gun>();
 
                 gun.rb.isKinematic = true;

@@ -12,7 +12,7 @@ public class AudioManager : MonoBehaviour
 
     public AudioMixer mixer;
 
-    public const float kf = 20f;
+    public const float decibelFactor = 20f;
     private void Awake()
     {
         if (instance == null)
@@ -88,11 +88,11 @@ public class AudioManager : MonoBehaviour
         s.source.Play();
     }
 
-    public void SetVolume(string parametr, float value)
+    public void SetVolume(string parameter, float value)
     {
-        value = Mathf.Log10(value) * kf;
+        value = Mathf.Log10(value) * decibelFactor;
 
-        mixer.SetFloat(parametr, value);
+        mixer.SetFloat(parameter, value);
     }
 
 }

@@ -207,9 +207,9 @@ public class GameTests
     public void SecondManagerDestroysItself()
     {
         var (audio, ui) = (AudioManager.instance, UI);
-        var second = (new GameObject("Audio 2").AddComponent<AudioManager>(), new GameObject("UI 2").AddComponent<UIManager>());
+        var (audio2, ui2) = (new GameObject("Audio 2").AddComponent<AudioManager>(), new GameObject("UI 2").AddComponent<UIManager>());
         Scene.Run(1 / 60f);
         Assert.Equal((audio, ui), (AudioManager.instance, UI));
-        Assert.False(second.Item1 || second.Item2);
+        Assert.False(audio2 || ui2);
     }
 }
